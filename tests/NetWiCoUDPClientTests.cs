@@ -2,7 +2,7 @@ namespace Tests
 {
     using System.Net;
     using System.Net.Sockets;
-    using System.Threading.Tasks;
+    using System.Threading;
     using NetWiCoLib;
     using Stubs;
     using Xunit;
@@ -10,8 +10,8 @@ namespace Tests
     {
         static NetWiCoUDPClientTests()
         {
-            Task.Run(new NetWiCoServer(47002, new[] { "1;12.40;0;0", "1;12.50;1;0", "2;0.75;3;2" }).Run);
-            Task.Run(new NetWiCoServer(47003, new[] { "3;1.00;x;0" }).Run);
+            new Thread(new NetWiCoServer(47002, new[] { "1;12.40;0;0", "1;12.50;1;0", "2;0.75;3;2" }).Run).Start();
+            new Thread(new NetWiCoServer(47003, new[] { "3;1.00;x;0" }).Run).Start();
         }
 
         NetWiCoUDPClient cli = new NetWiCoUDPClient { ServerIpAddress = IPAddress.Loopback, ServerUdpPort = 47002, SecondsBeforeExpiration = 1 };
