@@ -67,7 +67,7 @@ namespace NetWiCoUDPTest
                 {
                     if(data.Length > 0)
                     foreach(var w in data)
-                        Console.WriteLine(string.Format("COMListener NetId:" + w.NetId.ToString() + ": Display:{0} StandStill:{1} Err:{2}",w.DisplayValue, w.StandStillValue, w.Error));
+                        Console.WriteLine("COMListener NetId:" + w.NetId + ": Display:{0} StandStill:{1} Err:{2}",w.DisplayValue, w.StandStillValue, w.Error);
                     else
                         Console.WriteLine("!!! No response !!!");
                 }
